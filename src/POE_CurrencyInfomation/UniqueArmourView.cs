@@ -1,15 +1,10 @@
 using Android.App;
-using Android.Support.V7.Widget;
 using Android.Views;
-using Android.Views.Animations;
 using System;
-using Android.Support.V4.View;
 using Android.Content.Res;
 using Android.OS;
-using POE_CurrencyInfomation.Activity;
 using POE_CurrencyInfomation.Adapter;
 using POE_CurrencyInfomation.Data;
-using POE_CurrencyInfomation.Function;
 using Android.Graphics;
 using Android.Text;
 using Android.Widget;

@@ -144,7 +144,7 @@ namespace POE_CurrencyInfomation.Data
                     break;
             }
             
-            return BASE_URL;
+            return BASE_URL.Replace("https://poedb.tw", Environment.GetEnvironmentVariable("POEDB_URL") ?? "https://poedb.tw");
         }
         public void LoadXmlStream(Stream stream)
         {

@@ -100,7 +100,7 @@ namespace POE_CurrencyInfomation.Data
 
         public Dictionary<string, TradeInfo> TradeInfo = new Dictionary<string, TradeInfo>();
 
-        public PoeNinjaProc_RealTime_TradeInfo_Card(FIND_TYPE type)
+        public PoeNinjaProc_RealTime_TradeInfo_Card(FIND_TYPE type = FIND_TYPE.CURRENCY)
         {
             find_Type = type;
         }

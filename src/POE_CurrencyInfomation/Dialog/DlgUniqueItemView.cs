@@ -6,10 +6,9 @@ using Android.OS;
 using Android.Support.V4.Content;
 using Android.Text;
 using Android.Text.Style;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Com.Squareup.Picasso;
+using Square.Picasso;
 using POE_CurrencyInfomation.Data;
 
 namespace POE_CurrencyInfomation.Dialog

@@ -16,7 +16,7 @@ namespace POE_CurrencyInfomation.Data
 
         public string GetName(LANGUAGE lang, string str)
         {
-            string result = string.Empty;
+            string result = str;
             var items = from x in mCurrencyItems.Values where x.IsExists(str) select x;
 
             CurrencyLang item = null;

@@ -28,7 +28,7 @@ namespace POE_CurrencyInfomation.Data
         {
             List<string> list = new List<string>();
 
-            string urlHome = "https://poe.ninja";
+            string urlHome = Environment.GetEnvironmentVariable("POE_NINJA_URL") ?? "https://poe.ninja";
             try
             {
                 string contents = string.Empty;

@@ -9,8 +9,6 @@ using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.Content;
-using Android.Support.V4.App;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -24,7 +22,7 @@ namespace POE_CurrencyInfomation.Data
         public void SetDownloadComplete() { DownloadComplete(this, EventArgs.Empty); }
 
         public Dictionary<string, TradeInfo> TradeInfo = new Dictionary<string, TradeInfo>();
-        public PoeNinjaProc_RealTime_TradeInfo_Map(FIND_TYPE type)
+        public PoeNinjaProc_RealTime_TradeInfo_Map(FIND_TYPE type = FIND_TYPE.CURRENCY)
         {
             find_Type = type;
         }

@@ -476,7 +476,7 @@ namespace POE_CurrencyInfomation.Data
                     url = "https://poe.ninja/api/data/itemoverview?league=" + reague + "&type=Beast";
                     break;
             }
-            return url;
+            return url.Replace("https://poe.ninja", Environment.GetEnvironmentVariable("POE_NINJA_URL") ?? "https://poe.ninja");
         }
         JsonValue GetJasonDownload(string url)
         {

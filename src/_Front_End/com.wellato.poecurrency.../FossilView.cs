@@ -10,13 +10,10 @@ using POE_CurrencyInfomation.Data;
 
 using Android.Graphics;
 using Android.Content;
-using Android.Content.PM;
-using Android.Text.Method;
 using Android.Text;
 using Android.Text.Style;
 
 using Android.Graphics.Drawables;
-using Android.Support.V7.Widget;
 
 using Square.Picasso;
 

@@ -1,7 +1,6 @@
 using System;
 using Android.App;
 using Android.Content;
-using Android.Content.PM;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Runtime;
@@ -11,8 +10,6 @@ using Android.Views;
 using Android.Widget;
 using POE_CurrencyInfomation.Data;
 using POE_CurrencyInfomation.Adapter;
-using POE_CurrencyInfomation.Util;
-using POE_CurrencyInfomation.Source.UI;
 
 namespace POE_CurrencyInfomation
 {

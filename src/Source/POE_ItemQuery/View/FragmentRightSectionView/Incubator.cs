@@ -6,10 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Support.V7.App;
-using Android.Text.Method;
 
-using Android.Preferences;
 
 // 다국어
 using POE_CurrencyInfomation.Adapter;

@@ -1,0 +1,10 @@
+// Stand-in for Mono.Android's Android.Widget.ChoiceMode.
+namespace Android.Widget
+{
+    public enum ChoiceMode
+    {
+        None,
+        Single,
+        Multiple,
+    }
+}
