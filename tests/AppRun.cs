@@ -55,6 +55,7 @@ namespace POE_CurrencyInfomation.Tests
         public void Dispose()
         {
             Server.Dispose();
+            Directory.Delete(Home, true);
         }
     }
 }
