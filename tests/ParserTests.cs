@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Json;
 using System.Linq;
@@ -130,6 +131,30 @@ namespace POE_CurrencyInfomation.Tests
             Assert.Null(fragment.TradeInfo["Orb of Alchemy"].receive);
             Assert.Equal("http://img/exa.png", currency.DetailInfo["3"].icon);
             Assert.Equal("http://img/exa.png", fragment.DetailInfo["3"].icon);
+        }
+
+        [Fact]
+        public void Prices_ReadTheSameOnADeviceWithCommaDecimals()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PoeNinjaProc_RealTime_TradeInfo parser = new PoeNinjaProc_RealTime_TradeInfo();
+                parser.SetRealTimeInfo(Lines(Line("Cheap", "12.5"), Line("Dear", "100")));
+                Assert.Equal(new[] { ("Dear", 100f, 0.5f), ("Cheap", 12.5f, 0.5f) }, parser.FindItem("").Select(x => (x.name, x.GetChaos(), x.GetExalted())));
+
+                PoeNinjaProc_RealTime_Currency currency = new PoeNinjaProc_RealTime_Currency();
+                PoeNinjaProc_RealTime_Fragment fragment = new PoeNinjaProc_RealTime_Fragment();
+                currency.SetRealTimeInfo(Overview("Exalted Orb|0.0067|1.5"));
+                fragment.SetRealTimeInfo(Overview("Exalted Orb|0.0067|1.5"));
+                Assert.Equal((0.0067, 1.5), (currency.TradeInfo["Exalted Orb"].pay.value, currency.TradeInfo["Exalted Orb"].receive.value));
+                Assert.Equal((0.0067, 1.5), (fragment.TradeInfo["Exalted Orb"].pay.value, fragment.TradeInfo["Exalted Orb"].receive.value));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -72,6 +72,16 @@ namespace POE_CurrencyInfomation.Tests
             Assert.False(complete);
         }
 
+        [Fact]
+        public void Leagues_LastNameNotFollowedByQuoteComma_StopsWithTheNamesBeforeIt()
+        {
+            File.WriteAllText(Path.Combine(mData, "index.html"), "<script>window.leagues = [{\"name\":\"Standard\",\"url\":\"standard\"},{\"name\":\"Hardcore\"}];</script>");
+            PoeNinjaProc_GetLeagues leagues = new PoeNinjaProc_GetLeagues();
+
+            Assert.True(System.Threading.Tasks.Task.Run(leagues.Init).Wait(10000));
+            Assert.Equal(new[] { "Standard" }, leagues.Leagues);
+        }
+
         public void Dispose()
         {
             mServer.Dispose();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Timers;
 using System.Json;
@@ -100,8 +101,8 @@ namespace POE_CurrencyInfomation.Data
                 receive.pay_currency_id = val["pay_currency_id"].ToString().Replace("\"", "").Trim();
                 receive.sample_time_utc = val["sample_time_utc"].ToString().Replace("\"", "").Trim();
 
-                receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim());
-                receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim());
+                receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim(), CultureInfo.InvariantCulture);
+                receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim(), CultureInfo.InvariantCulture);
             }
             catch
             {

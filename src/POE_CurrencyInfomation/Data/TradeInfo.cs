@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Json;
 
 namespace POE_CurrencyInfomation.Data
@@ -17,13 +18,13 @@ namespace POE_CurrencyInfomation.Data
         public float GetChaos()
         {
             float fVAL = 0;
-            float.TryParse(this.chaosValue, out fVAL);
+            float.TryParse(this.chaosValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fVAL);
             return fVAL;
         }
         public float GetExalted()
         {
             float fVAL = 0;
-            float.TryParse(this.exaltedValue, out fVAL);
+            float.TryParse(this.exaltedValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fVAL);
             return fVAL;
         }
         public bool FindText(string[] txts)

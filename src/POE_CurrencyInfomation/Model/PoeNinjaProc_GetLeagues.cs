@@ -87,7 +87,11 @@ namespace POE_CurrencyInfomation.Data
             posS = posS + strStart.Length;
             int posE = src.IndexOf(strEnd, posS);
 
-            if (posE < 0) return result;
+            if (posE < 0)
+            {
+                src = src.Remove(0, posS);
+                return result;
+            }
 
             result = src.Substring(posS, posE - posS);
             src = src.Remove(0, posE);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System;
 using System.Json;
 
@@ -89,7 +90,7 @@ namespace POE_CurrencyInfomation.Data
                 r.league_id = val["league_id"].ToString().Replace("\"", "").Trim();
                 r.pay_currency_id = val["pay_currency_id"].ToString().Replace("\"", "").Trim();
                 r.sample_time_utc = val["sample_time_utc"].ToString().Replace("\"", "").Trim();
-                r.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim());
+                r.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim(), CultureInfo.InvariantCulture);
             }
             catch
             {
