@@ -60,13 +60,15 @@ namespace POE_CurrencyInfomation.Tests
         public void ChangeLanguage_ChangesNamesHeaderAndHintAndIsRestored()
         {
             using AppRun app = new AppRun();
-            List<string> blocks = app.Run("wait 1500", "click btn_language", "check listview_dlg_lang_items 1", "click btn_dlg_lang_item_sel");
+            List<string> blocks = app.Run("wait 1500", "item list_category 16", "item list_category 0", "click btn_language", "check listview_dlg_lang_items 1", "click btn_dlg_lang_item_sel", "item list_category 16");
 
             Assert.Contains("findHeader: [#FFFFFFFF][ 검색어 입력 ] ", blocks[1]);
-            Assert.Contains("findHeader: [#FFFFFFFF][ Search word ] [#FFD3D3D3](Multiple words separated by commas[,])", blocks[4]);
-            Assert.Contains("findString: (Enter search word here.)", blocks[4]);
-            Assert.StartsWith("Fragment of the Phoenix | Pay : - | Get : 40", AppRun.Rows(blocks[4])[0]);
-            Assert.DoesNotContain("dialog:", blocks[4]);
+            Assert.Contains("findHeader: [#FFFFFFFF][ Search word ] [#FFD3D3D3](Multiple words separated by commas[,])", blocks[6]);
+            Assert.Contains("findString: (Enter search word here.)", blocks[6]);
+            Assert.StartsWith("Fragment of the Phoenix | Pay : - | Get : 40", AppRun.Rows(blocks[6])[0]);
+            Assert.DoesNotContain("dialog:", blocks[6]);
+            Assert.Contains("txtFindHeader: [#FFFFFFFF][ Search word ] [#FFD3D3D3](Multiple words separated by commas[,])", blocks[7]);
+            Assert.Contains("txtSearch: (Enter search word here.)", blocks[7]);
             Assert.Contains("<Language>US</Language>", File.ReadAllText(app.ConfigPath));
 
             blocks = app.Run("wait 1500");

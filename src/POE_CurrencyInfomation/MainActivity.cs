@@ -27,14 +27,9 @@ namespace POE_CurrencyInfomation
             _Main.BasetypeLangItems.LoadXmlStream(Assets.Open("BaseTypeLang.xml"));
             _Main.UniqueLangItems.LoadXmlStream(Assets.Open("UniqueLang.xml"));
 
-            _Main.UniqueItemView += (sender, item) => RunOnUiThread(() =>
-            {
-                DlgUniqueItemView dlg = DlgUniqueItemView.NewInstance(null);
-                dlg.SetData(this, item);
-                dlg.Show(FragmentManager, item.Name);
-            });
-            _Main.ToastMessageEvent += (sender, msg) => RunOnUiThread(() => Toast.MakeText(this, msg, ToastLength.Short).Show());
-            _Main.Config.LeagueValueChanged += (sender, e) => _Main.InitNinjaData(true);
+            _Main.UniqueItemView += Main_UniqueItemView;
+            _Main.ToastMessageEvent += Main_ToastMessageEvent;
+            _Main.Config.LeagueValueChanged += Config_LeagueValueChanged;
 
             mScreens = new Fragment[] { FragmentView.NewInstance(), EssenceView.NewInstance(), IncubatorView.NewInstance(), ScarabView.NewInstance(), FossilView.NewInstance(), ResonatorView.NewInstance(), ProphecyView.NewInstance(), DivinationCardView.NewInstance(), MapView.NewInstance(), UniqueMapView.NewInstance(), SkillGemView.NewInstance(), BaseTypeItemView.NewInstance(), UniqueJewelView.NewInstance(), UniqueFlaskView.NewInstance(), UniqueWeaponView.NewInstance(), UniqueArmourView.NewInstance(), UniqueAccessoryView.NewInstance() };
 
@@ -57,6 +52,36 @@ namespace POE_CurrencyInfomation
 
             SetScreen(0);
             _Main.InitNinjaData();
+        }
+
+        // 싱글톤에 건 처리기는 액티비티가 없어질 때 풉니다 (다시 만들어진 액티비티가 새로 겁니다).
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            _Main.UniqueItemView -= Main_UniqueItemView;
+            _Main.ToastMessageEvent -= Main_ToastMessageEvent;
+            _Main.Config.LeagueValueChanged -= Config_LeagueValueChanged;
+        }
+
+        private void Main_UniqueItemView(object sender, PoeItem item)
+        {
+            RunOnUiThread(() =>
+            {
+                DlgUniqueItemView dlg = DlgUniqueItemView.NewInstance(null);
+                dlg.SetData(this, item);
+                dlg.Show(FragmentManager, item.Name);
+            });
+        }
+
+        private void Main_ToastMessageEvent(object sender, string msg)
+        {
+            RunOnUiThread(() => Toast.MakeText(this, msg, ToastLength.Short).Show());
+        }
+
+        private void Config_LeagueValueChanged(object sender, System.EventArgs e)
+        {
+            _Main.InitNinjaData(true);
         }
 
         private void SetScreen(int position)

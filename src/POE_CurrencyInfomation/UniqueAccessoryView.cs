@@ -50,14 +50,14 @@ namespace POE_CurrencyInfomation
 
                 m_listView.Divider = null;
                 
-                _Main.Ninja.RealTime_Unique_Accessory_Info.DownloadComplete += RealTime_Unique_Accessory_Info_DownloadComplete;
-
-                _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
-
                 InitSearchBar();
 
                 btnSearch.PerformClick();
             }
+
+            _Main.Ninja.RealTime_Unique_Accessory_Info.DownloadComplete += RealTime_Unique_Accessory_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
+
             return rootView;
         }
 
@@ -146,6 +146,15 @@ namespace POE_CurrencyInfomation
             base.OnResume();
 
             RefreshView();
+            ChangeMainUIControl();
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+
+            _Main.Ninja.RealTime_Unique_Accessory_Info.DownloadComplete -= RealTime_Unique_Accessory_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged -= Config_ConfigValueChanged;
         }
 
         private event EventHandler RefreshCompleted = delegate {};

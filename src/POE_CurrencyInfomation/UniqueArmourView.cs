@@ -51,12 +51,12 @@ namespace POE_CurrencyInfomation
                 m_listView.Divider = null;
            
 
-                _Main.Ninja.RealTime_Unique_Armour_Info.DownloadComplete += RealTime_Unique_Armour_Info_DownloadComplete;
-
-                _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
-
                 InitSearchBar();
             }
+
+            _Main.Ninja.RealTime_Unique_Armour_Info.DownloadComplete += RealTime_Unique_Armour_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
+
             return rootView;
         }
 
@@ -145,6 +145,15 @@ namespace POE_CurrencyInfomation
             base.OnResume();
 
             RefreshView();
+            ChangeMainUIControl();
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+
+            _Main.Ninja.RealTime_Unique_Armour_Info.DownloadComplete -= RealTime_Unique_Armour_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged -= Config_ConfigValueChanged;
         }
 
         private event EventHandler RefreshCompleted = delegate { };

@@ -30,6 +30,13 @@ namespace POE_CurrencyInfomation.Dialog
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
+            // 시스템이 다시 만든 대화 상자에는 SetData 가 불리지 않아 보여 줄 아이템이 없습니다.
+            if (item == null)
+            {
+                Dismiss();
+                return null;
+            }
+
             view = inflater.Inflate(Resource.Layout.dialog_item_view, container, false);
 
             string ItemName_Replace = item.Name.Replace(") ", ")");

@@ -42,11 +42,11 @@ namespace POE_CurrencyInfomation
                 m_listView.SetSelector(Android.Resource.Color.Transparent);
                 m_listView.Divider = null;
 
-                _Main.Ninja.RealTime_Unique_Flask_Info.DownloadComplete += RealTime_Unique_Flask_Info_DownloadComplete;
-                _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
-
                 InitSearchBar();
             }
+
+            _Main.Ninja.RealTime_Unique_Flask_Info.DownloadComplete += RealTime_Unique_Flask_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
 
             return rootView;
         }
@@ -132,7 +132,16 @@ namespace POE_CurrencyInfomation
         {
             base.OnResume();
             RefreshView();
+            ChangeMainUIControl();
 
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+
+            _Main.Ninja.RealTime_Unique_Flask_Info.DownloadComplete -= RealTime_Unique_Flask_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged -= Config_ConfigValueChanged;
         }
 
         void Activity_RefreshCompleted(object sender, EventArgs e)

@@ -49,11 +49,11 @@ namespace POE_CurrencyInfomation
                 m_listView.SetSelector(Android.Resource.Color.Transparent);
                 m_listView.Divider = null;
 
-                _Main.Ninja.RealTime_Fragment_Info.DownloadComplete += RealTime_Info_DownloadComplete;
-                _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
-
                 InitSearchBar();
             }
+
+            _Main.Ninja.RealTime_Fragment_Info.DownloadComplete += RealTime_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
 
             return rootView;
         }
@@ -141,6 +141,15 @@ namespace POE_CurrencyInfomation
         {
             base.OnResume();
             RefreshView();
+            ChangeMainUIControl();
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+
+            _Main.Ninja.RealTime_Fragment_Info.DownloadComplete -= RealTime_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged -= Config_ConfigValueChanged;
         }
 
         private void Activity_RefreshCompleted(object sender, EventArgs eventArgs)

@@ -27,6 +27,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         internal void Create()
         {
             OnCreate(null);

@@ -20,5 +20,9 @@ namespace Android.App
         public virtual void OnResume()
         {
         }
+
+        public virtual void OnDestroyView()
+        {
+        }
     }
 }

@@ -19,13 +19,16 @@ namespace Android.App
             return new FragmentTransaction(this);
         }
 
-        // 이전 프래그먼트는 떼어 내고 (Activity == null), 새 프래그먼트의 뷰를 컨테이너에 넣습니다.
+        // 이전 프래그먼트는 뷰를 없애고 (OnDestroyView) 떼어 내고 (Activity == null), 새 프래그먼트의 뷰를 컨테이너에 넣습니다.
         internal void Replace(int containerViewId, Fragment fragment)
         {
             ViewGroup container = mActivity.FindViewById<ViewGroup>(containerViewId);
             Fragment old;
             if (mFragments.TryGetValue(containerViewId, out old))
+            {
+                old.OnDestroyView();
                 old.Activity = null;
+            }
             fragment.Activity = mActivity;
             View view = fragment.OnCreateView(mActivity.LayoutInflater, container, null);
             container.RemoveAllViews();

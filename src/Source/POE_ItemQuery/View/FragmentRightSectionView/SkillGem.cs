@@ -53,10 +53,11 @@ namespace POE_CurrencyInfomation
                 m_listView.SetSelector(Android.Resource.Color.Transparent);
                 m_listView.Divider = null;
 
-                _Main.Ninja.RealTime_SkillGem_Info.DownloadComplete += RealTime_SkillGem_Info_DownloadComplete;
-                _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
                 InitSearchBar();
             }
+
+            _Main.Ninja.RealTime_SkillGem_Info.DownloadComplete += RealTime_SkillGem_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged += Config_ConfigValueChanged;
 
             return rootView;
         }
@@ -161,6 +162,15 @@ namespace POE_CurrencyInfomation
             base.OnResume();
 
             RefreshView();
+            ChangeMainUIControl();
+        }
+
+        public override void OnDestroyView()
+        {
+            base.OnDestroyView();
+
+            _Main.Ninja.RealTime_SkillGem_Info.DownloadComplete -= RealTime_SkillGem_Info_DownloadComplete;
+            _Main.Config.ConfigValueChanged -= Config_ConfigValueChanged;
         }
 
         private void Activity_RefreshCompleted(object sender, EventArgs e)
