@@ -78,7 +78,9 @@ namespace POE_CurrencyInfomation.Tests
             File.WriteAllText(Path.Combine(mData, "index.html"), "<script>window.leagues = [{\"name\":\"Standard\",\"url\":\"standard\"},{\"name\":\"Hardcore\"}];</script>");
             PoeNinjaProc_GetLeagues leagues = new PoeNinjaProc_GetLeagues();
 
-            Assert.True(System.Threading.Tasks.Task.Run(leagues.Init).Wait(10000));
+            Thread init = new Thread(leagues.Init) { IsBackground = true };
+            init.Start();
+            Assert.True(init.Join(10000));
             Assert.Equal(new[] { "Standard" }, leagues.Leagues);
         }
 
