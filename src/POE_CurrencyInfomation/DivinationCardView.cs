@@ -52,18 +52,18 @@ namespace POE_CurrencyInfomation
         }
         private void InitSearchBar()
         {
-            int text_switch = 0;
+            int spanStart = 0;
             txtFindHeader = rootView.FindViewById<TextView>(Resource.Id.txt_find_header);
             var formattedText = new SpannableStringBuilder();
             formattedText.Append(_Main.GetStringLanguage(STRING_ID.FIND_WORD));
-            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
-            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
 
-            text_switch = formattedText.Length();
+            spanStart = formattedText.Length();
 
             formattedText.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
-            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Italic), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
-            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Italic), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
 
             txtFindHeader.SetText(formattedText, TextView.BufferType.Spannable);
 
@@ -90,17 +90,17 @@ namespace POE_CurrencyInfomation
 
         private void ChangeMainUIControl()
         {            
-            int text_switch = 0;
+            int spanStart = 0;
             var formattedText = new SpannableStringBuilder();
             formattedText.Append(_Main.GetStringLanguage(STRING_ID.FIND_WORD));
-            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
-            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
 
-            text_switch = formattedText.Length();
+            spanStart = formattedText.Length();
 
             formattedText.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
-            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Italic), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
-            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), text_switch, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Italic), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
+            formattedText.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), spanStart, formattedText.Length(), SpanTypes.ExclusiveExclusive);
 
             txtFindHeader.SetText(formattedText, TextView.BufferType.Spannable);
             txtSearch.Hint = _Main.GetStringLanguage(STRING_ID.FIND_WORD_HINT);

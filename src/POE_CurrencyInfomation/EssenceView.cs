@@ -91,7 +91,7 @@ namespace POE_CurrencyInfomation
                     m_listView.Adapter = new TradeViewAdapter(Activity, _Main.Ninja.RealTime_Essence_Info.FindItem(find));
                 });
             }
-            catch (Exception eee)
+            catch (Exception)
             {
 
             }

@@ -91,7 +91,7 @@ namespace POE_CurrencyInfomation
                     m_listView.Adapter = new FragmentViewAdapter(Activity, _Main.Ninja.RealTime_Fragment_Info.FindItem(find));
                 });
             }
-            catch(Exception eee)
+            catch (Exception)
             {
 
             }

@@ -65,7 +65,7 @@ namespace POE_CurrencyInfomation
         private void InitSearchBar()
         {
             int base_index = 0;
-            int Net_Index = 0;
+            int ex_index = 0;
 
 
             // 검색 헤더 텍스트 뷰
@@ -77,12 +77,12 @@ namespace POE_CurrencyInfomation
             Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), base_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
             Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), base_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
 
-            Net_Index = Text_Span.Length();
+            ex_index = Text_Span.Length();
 
-            // Net 
+            // ex
             Text_Span.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
-            Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.BoldItalic), Net_Index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
-            Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), Net_Index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
+            Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.BoldItalic), ex_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
+            Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), ex_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
             txtFindHeader.SetText(Text_Span, TextView.BufferType.Spannable);
 
             // 검색
@@ -112,7 +112,7 @@ namespace POE_CurrencyInfomation
         private void ChangeMainUIControl()
         {
             int base_index = 0;
-            int Net_Index = 0;
+            int ex_index = 0;
 
             // 검색 헤더 텍스트 뷰
             var Text_Span = new Android.Text.SpannableStringBuilder();
@@ -122,12 +122,12 @@ namespace POE_CurrencyInfomation
             Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.Bold), base_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
             Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.White), base_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
 
-            Net_Index = Text_Span.Length();
+            ex_index = Text_Span.Length();
 
-            // Net 
+            // ex
             Text_Span.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
-            Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.BoldItalic), Net_Index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
-            Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), Net_Index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
+            Text_Span.SetSpan(new Android.Text.Style.StyleSpan(Android.Graphics.TypefaceStyle.BoldItalic), ex_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
+            Text_Span.SetSpan(new Android.Text.Style.ForegroundColorSpan(Android.Graphics.Color.LightGray), ex_index, Text_Span.Length(), Android.Text.SpanTypes.ExclusiveExclusive);
             txtFindHeader.SetText(Text_Span, TextView.BufferType.Spannable);
 
             // 검색

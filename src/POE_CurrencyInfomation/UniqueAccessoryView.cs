@@ -180,13 +180,13 @@ namespace POE_CurrencyInfomation
                 return;
             }
 
-            PoeItem findItem = _Main.PodDb.FindItem(_Main.GetName(item.name, item.findType));
+            PoeItem findItem = _Main.PoeDb.FindItem(_Main.GetName(item.name, item.findType));
 
             if(findItem == null)
             {
                 var error = _Main.GetStringLanguage(STRING_ID.ERROR_FIND);
 
-                if (_Main.PodDb.IsDownloading)
+                if (_Main.PoeDb.IsDownloading)
                 {
                     error = _Main.GetStringLanguage(STRING_ID.DOWNLOADING);
                 }

@@ -22,9 +22,9 @@ namespace POE_CurrencyInfomation.Data
             IEnumerable<UniqueItemLang> foundItem = mUniqueLangItems.Values.Where(x => x.IsExists(str));
 
             UniqueItemLang unique = null;
-            foreach (UniqueItemLang foundTransition in foundItem)
+            foreach (UniqueItemLang found in foundItem)
             {
-                unique = foundTransition;
+                unique = found;
                 break;
             }
 
@@ -74,9 +74,9 @@ namespace POE_CurrencyInfomation.Data
             IEnumerable<UniqueItemLang> foundItem = mUniqueLangItems.Values.Where(x => x.IsExists(str));
 
             UniqueItemLang unique = null;
-            foreach (UniqueItemLang foundTransition in foundItem)
+            foreach (UniqueItemLang found in foundItem)
             {
-                unique = foundTransition;
+                unique = found;
                 break;
             }
 
@@ -91,9 +91,9 @@ namespace POE_CurrencyInfomation.Data
             IEnumerable<UniqueItemLang> foundItem = mUniqueLangItems.Values.Where(x => x.IsExists(str));
 
             UniqueItemLang unique = null;
-            foreach (UniqueItemLang foundTransition in foundItem)
+            foreach (UniqueItemLang found in foundItem)
             {
-                unique = foundTransition;
+                unique = found;
                 break;
             }
 

@@ -8,7 +8,7 @@ namespace POE_CurrencyInfomation.Data
     public class MainData : SingleTone<MainData>
     {
         private ConfigInfo mConfig = new ConfigInfo();
-        private UniqueItemProcess_POE_DB mPodDb = new UniqueItemProcess_POE_DB();
+        private UniqueItemProcess_POE_DB mPoeDb = new UniqueItemProcess_POE_DB();
         private LangItemInfos_Currency mCurrencyLangItems = new LangItemInfos_Currency();
         private LangItemInfos_SkillGem mSkillGemLangItems = new LangItemInfos_SkillGem();
         private LangItemInfos_BaseType mBasetypeLangItems = new LangItemInfos_BaseType();
@@ -84,7 +84,7 @@ namespace POE_CurrencyInfomation.Data
         }
 
         public ConfigInfo Config { get => mConfig; set => mConfig = value; }
-        public UniqueItemProcess_POE_DB PodDb { get => mPodDb; set => mPodDb = value; }
+        public UniqueItemProcess_POE_DB PoeDb { get => mPoeDb; set => mPoeDb = value; }
         public LangItemInfos_Currency CurrencyLangItems { get => mCurrencyLangItems; set => mCurrencyLangItems = value; }
         public LangItemInfos_SkillGem SkillGemLangItems { get => mSkillGemLangItems; set => mSkillGemLangItems = value; }
         public LangItemInfos_BaseType BasetypeLangItems { get => mBasetypeLangItems; set => mBasetypeLangItems = value; }

@@ -74,7 +74,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.CURRENCY, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.CURRENCY, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -90,7 +90,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.FRAGMENT, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.FRAGMENT, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -106,7 +106,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.INCUBATOR, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.INCUBATOR, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -122,7 +122,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.SCARAB, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.SCARAB, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -138,7 +138,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.FOSSIL, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.FOSSIL, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -154,7 +154,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.RESONATOR, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.RESONATOR, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -170,7 +170,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.ESSENCE, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.ESSENCE, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -186,7 +186,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.DIVINATION_CARD, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.DIVINATION_CARD, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -202,7 +202,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.PROPHECY, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.PROPHECY, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -218,7 +218,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.MAPS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.MAPS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -234,7 +234,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_MAPS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_MAPS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -250,7 +250,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.SKILLGEM, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.SKILLGEM, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -266,7 +266,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.BASETYPE, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.BASETYPE, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -282,7 +282,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_JEWELS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_JEWELS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -298,7 +298,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_FLASKS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_FLASKS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -314,7 +314,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_WEAPONS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_WEAPONS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -330,7 +330,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_ARMOURS, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_ARMOURS, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -346,7 +346,7 @@ namespace POE_CurrencyInfomation.Data
                 JsonValue obj = null;
                 while (obj == null)
                 {
-                    obj = GetJasonDownload(GetApiUrl(API_URL.UNIQUE_ACCESSORIES, league));
+                    obj = GetJsonDownload(GetApiUrl(API_URL.UNIQUE_ACCESSORIES, league));
                     Java.Lang.Thread.Sleep(100);
                 }
 
@@ -478,7 +478,7 @@ namespace POE_CurrencyInfomation.Data
             }
             return url.Replace("https://poe.ninja", Environment.GetEnvironmentVariable("POE_NINJA_URL") ?? "https://poe.ninja");
         }
-        JsonValue GetJasonDownload(string url)
+        JsonValue GetJsonDownload(string url)
         {
             JsonValue root = null;
             if (string.IsNullOrEmpty(url)) return root;

@@ -50,8 +50,8 @@ namespace POE_CurrencyInfomation.Dialog
             int pos = System.Array.FindIndex(mLanguages.ToArray(), x => x == SingleTone<MainData>.Instance.Config.Language.ToString());
             listLanguageItems.SetItemChecked(pos, true);
 
-            Button button_app_close = view.FindViewById<Button>(Resource.Id.btn_dlg_lang_item_sel);
-            button_app_close.Click += OnSave_Click;
+            Button button_select = view.FindViewById<Button>(Resource.Id.btn_dlg_lang_item_sel);
+            button_select.Click += OnSave_Click;
 
             Dialog.SetTitle("Select Language");
 

@@ -11,7 +11,7 @@ namespace POE_CurrencyInfomation.Dialog
 {
     public class DlgLeague : DialogFragment
     {
-        ListView listLanguageItems;
+        ListView listLeagueItems;
 
         MainData _Main;
         List<string> mLeague = new List<string>();
@@ -32,7 +32,7 @@ namespace POE_CurrencyInfomation.Dialog
             View view = null;
             view = inflater.Inflate(Resource.Layout.dialog_language, container, false);
 
-            listLanguageItems = view.FindViewById<ListView>(Resource.Id.listview_dlg_lang_items);
+            listLeagueItems = view.FindViewById<ListView>(Resource.Id.listview_dlg_lang_items);
 
 
             _Main = SingleTone<MainData>.Instance;
@@ -40,15 +40,15 @@ namespace POE_CurrencyInfomation.Dialog
             mLeague.AddRange(_Main.Ninja.LeagueInfo.Leagues.ToArray());
 
             ArrayAdapter<string> aa = new ArrayAdapter<string>(Dialog.Context, Android.Resource.Layout.SimpleListItemSingleChoice, mLeague);
-            listLanguageItems.Adapter = aa;
-            listLanguageItems.ItemsCanFocus = false;
-            listLanguageItems.ChoiceMode = ChoiceMode.Single; //아이템을 하나만 선택할 수 있도록
+            listLeagueItems.Adapter = aa;
+            listLeagueItems.ItemsCanFocus = false;
+            listLeagueItems.ChoiceMode = ChoiceMode.Single; //아이템을 하나만 선택할 수 있도록
 
             int pos = System.Array.FindIndex(mLeague.ToArray(), x => x == SingleTone<MainData>.Instance.Config.League.ToString());
-            listLanguageItems.SetItemChecked(pos, true);
+            listLeagueItems.SetItemChecked(pos, true);
 
-            Button button_app_close = view.FindViewById<Button>(Resource.Id.btn_dlg_lang_item_sel);
-            button_app_close.Click += OnSave_Click;
+            Button button_select = view.FindViewById<Button>(Resource.Id.btn_dlg_lang_item_sel);
+            button_select.Click += OnSave_Click;
 
             Dialog.SetTitle("Select League");
 
@@ -57,7 +57,7 @@ namespace POE_CurrencyInfomation.Dialog
 
         void OnSave_Click(object sender, System.EventArgs e)
         {
-            int pos = listLanguageItems.CheckedItemPosition;
+            int pos = listLeagueItems.CheckedItemPosition;
             if (pos >= 0)
             {
                 SingleTone<MainData>.Instance.Config.League = mLeague[pos];

@@ -112,8 +112,8 @@ namespace POE_CurrencyInfomation.Dialog
         SpannableStringBuilder GetItemName(string itemName)
         {
             SpannableStringBuilder spanId = new SpannableStringBuilder();
-            int color_vale = ContextCompat.GetColor(view.Context, Resource.Color.Color_register_description);
-            Color color_code_2 = new Color(color_vale);
+            int color_value = ContextCompat.GetColor(view.Context, Resource.Color.Color_register_description);
+            Color color_code_2 = new Color(color_value);
 
             char[] delimiterChars = { '(', ')' };
             string[] names = itemName.Split(delimiterChars);
