@@ -29,7 +29,7 @@ namespace POE_CurrencyInfomation
         public static Fragment NewInstance()
         {
 
-            Fragment fragment = new EssenceView() as Fragment;
+            Fragment fragment = new EssenceView();
             return fragment;
         }
 

@@ -29,7 +29,7 @@ namespace POE_CurrencyInfomation
         public static Fragment NewInstance()
         {
 
-            Fragment fragment = new FragmentView() as Fragment;
+            Fragment fragment = new FragmentView();
             return fragment;
         }
 

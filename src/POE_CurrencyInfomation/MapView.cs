@@ -71,7 +71,7 @@ namespace POE_CurrencyInfomation
             find.SetSpan(new StyleSpan(TypefaceStyle.Bold), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
             find.SetSpan(new ForegroundColorSpan(Color.White), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
 
-            spanStart = (int)find.Length();
+            spanStart = find.Length();
             find.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
             find.SetSpan(new StyleSpan(TypefaceStyle.BoldItalic), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
             find.SetSpan(new ForegroundColorSpan(Color.LightGray), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
@@ -107,7 +107,7 @@ namespace POE_CurrencyInfomation
             find.SetSpan(new StyleSpan(TypefaceStyle.Bold), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
             find.SetSpan(new ForegroundColorSpan(Color.White), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
 
-            spanStart = (int)find.Length();
+            spanStart = find.Length();
             find.Append(_Main.GetStringLanguage(STRING_ID.FIND_EX));
             find.SetSpan(new StyleSpan(TypefaceStyle.BoldItalic), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);
             find.SetSpan(new ForegroundColorSpan(Color.LightGray), spanStart, find.Length(), SpanTypes.ExclusiveExclusive);

@@ -102,7 +102,6 @@ namespace POE_CurrencyInfomation.Data
                 receive.sample_time_utc = val["sample_time_utc"].ToString().Replace("\"", "").Trim();
 
                 receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim(), CultureInfo.InvariantCulture);
-                receive.value = double.Parse(val["value"].ToString().Replace("\"", "").Trim(), CultureInfo.InvariantCulture);
             }
             catch
             {

@@ -44,7 +44,7 @@ namespace POE_CurrencyInfomation.Dialog
             listLeagueItems.ItemsCanFocus = false;
             listLeagueItems.ChoiceMode = ChoiceMode.Single; //아이템을 하나만 선택할 수 있도록
 
-            int pos = System.Array.FindIndex(mLeague.ToArray(), x => x == SingleTone<MainData>.Instance.Config.League.ToString());
+            int pos = System.Array.FindIndex(mLeague.ToArray(), x => x == SingleTone<MainData>.Instance.Config.League);
             listLeagueItems.SetItemChecked(pos, true);
 
             Button button_select = view.FindViewById<Button>(Resource.Id.btn_dlg_lang_item_sel);
