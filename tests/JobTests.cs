@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -84,6 +86,23 @@ namespace POE_CurrencyInfomation.Tests
 
             Assert.StartsWith("불사조의 조각 | 주는 것 : - | 받는 것 : 80 | 80.0", AppRun.Rows(blocks[5])[0]);
             Assert.Contains("<League>Hardcore</League>", File.ReadAllText(app.ConfigPath));
+        }
+
+        [Fact]
+        public async Task ChangeLeague_OldLeagueStillDownloading_ShowsOnlyTheNewLeague()
+        {
+            string sample = Path.Combine(AppContext.BaseDirectory, "data");
+            string data = Directory.CreateTempSubdirectory().FullName;
+            string fragments = Directory.CreateDirectory(Path.Combine(data, "api/Data/GetFragmentOverview")).FullName;
+            File.Copy(Path.Combine(sample, "index.html"), Path.Combine(data, "index.html"));
+            File.Copy(Path.Combine(sample, "api/Data/GetFragmentOverview/Hardcore"), Path.Combine(fragments, "Hardcore"));
+            using AppRun app = new AppRun(data);
+            // Standard's fragments come only after the change to Hardcore.
+            Task late = Task.Delay(2500).ContinueWith(x => File.Copy(Path.Combine(sample, "api/Data/GetFragmentOverview/Standard"), Path.Combine(fragments, "Standard")));
+            List<string> blocks = app.Run("wait 1000", "click btn_league", "check listview_dlg_lang_items 1", "click btn_dlg_lang_item_sel", "wait 3000");
+            await late;
+
+            Assert.StartsWith("불사조의 조각 | 주는 것 : - | 받는 것 : 80 | 80.0", AppRun.Rows(blocks[5])[0]);
         }
 
         [Fact]

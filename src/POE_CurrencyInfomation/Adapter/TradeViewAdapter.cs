@@ -48,8 +48,8 @@ namespace POE_CurrencyInfomation.Adapter
 
         private void SetImage(ImageView imageView, string url)
         {
-            if (!string.IsNullOrWhiteSpace(url))
-                Picasso.With(mActivity).Load(url).Into(imageView);
+            // 주소가 없으면 Load(null) 로 다시 쓰는 행의 이전 이미지와 받는 중인 요청을 지웁니다.
+            Picasso.With(mActivity).Load(string.IsNullOrWhiteSpace(url) ? null : url).Into(imageView);
         }
     }
 }

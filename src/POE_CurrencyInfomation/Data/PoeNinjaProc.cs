@@ -31,12 +31,15 @@ namespace POE_CurrencyInfomation.Data
         public PoeNinjaProc_RealTime_TradeInfo_Unique RealTime_Unique_Accessory_Info = new PoeNinjaProc_RealTime_TradeInfo_Unique();
         public PoeNinjaProc_RealTime_TradeInfo RealTime_Beast_Info = new PoeNinjaProc_RealTime_TradeInfo();
         List<System.Threading.Thread> _ThreadList = new List<System.Threading.Thread>();
+        int _InitCount = 0;
         public PoeNinjaProc()
         {
             System.Net.ServicePointManager.ServerCertificateValidationCallback += (sender, cert, chain, sslPolicyErrors) => sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
         public void Init(bool bDelete = false)
         {
+            // Abort 는 기다리지 않으므로, 이전 Init 의 스레드가 받은 데이터는 넣지 않습니다.
+            int count = ++_InitCount;
             if (bDelete) DataClear();
             //데이터 불러오기...
             foreach (System.Threading.Thread v in _ThreadList)
@@ -78,7 +81,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Currency_Info.SetRealTimeInfo(obj);
                     RealTime_Currency_Info.SetDownloadComplete();
@@ -94,7 +97,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Fragment_Info.SetRealTimeInfo(obj);
                     RealTime_Fragment_Info.SetDownloadComplete();
@@ -110,7 +113,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Incubator_Info.SetRealTimeInfo(obj);
                     RealTime_Incubator_Info.SetDownloadComplete();
@@ -126,7 +129,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Scarab_Info.SetRealTimeInfo(obj);
                     RealTime_Scarab_Info.SetDownloadComplete();
@@ -142,7 +145,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Fossil_Info.SetRealTimeInfo(obj);
                     RealTime_Fossil_Info.SetDownloadComplete();
@@ -158,7 +161,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Resonator_Info.SetRealTimeInfo(obj);
                     RealTime_Resonator_Info.SetDownloadComplete();
@@ -174,7 +177,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Essence_Info.SetRealTimeInfo(obj);
                     RealTime_Essence_Info.SetDownloadComplete();
@@ -190,7 +193,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Card_Info.SetRealTimeInfo(obj);
                     RealTime_Card_Info.SetDownloadComplete();
@@ -206,7 +209,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Prophecy_Info.SetRealTimeInfo(obj);
                     RealTime_Prophecy_Info.SetDownloadComplete();
@@ -222,7 +225,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Map_Info.SetRealTimeInfo(obj);
                     RealTime_Map_Info.SetDownloadComplete();
@@ -238,7 +241,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_UniqueMap_Info.SetRealTimeInfo(obj);
                     RealTime_UniqueMap_Info.SetDownloadComplete();
@@ -254,7 +257,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_SkillGem_Info.SetRealTimeInfo(obj);
                     RealTime_SkillGem_Info.SetDownloadComplete();
@@ -270,7 +273,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_BaseType_Info.SetRealTimeInfo(obj);
                     RealTime_BaseType_Info.SetDownloadComplete();
@@ -286,7 +289,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_UniqueJewel_Info.SetRealTimeInfo(obj);
                     RealTime_UniqueJewel_Info.SetDownloadComplete();
@@ -302,7 +305,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Unique_Flask_Info.SetRealTimeInfo(obj);
                     RealTime_Unique_Flask_Info.SetDownloadComplete();
@@ -318,7 +321,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Unique_Weapon_Info.SetRealTimeInfo(obj);
                     RealTime_Unique_Weapon_Info.SetDownloadComplete();
@@ -334,7 +337,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Unique_Armour_Info.SetRealTimeInfo(obj);
                     RealTime_Unique_Armour_Info.SetDownloadComplete();
@@ -350,7 +353,7 @@ namespace POE_CurrencyInfomation.Data
                     Java.Lang.Thread.Sleep(100);
                 }
 
-                if (obj != null)
+                if (obj != null && count == _InitCount)
                 {
                     RealTime_Unique_Accessory_Info.SetRealTimeInfo(obj);
                     RealTime_Unique_Accessory_Info.SetDownloadComplete();

@@ -162,7 +162,7 @@ namespace POE_CurrencyInfomation.Data
         public bool FindText(string[] txts)
         {
             bool b = false;
-            if (txts.Length == 0)
+            if (string.IsNullOrWhiteSpace(string.Concat(txts)))
             {
                 b = true;
             }

@@ -146,7 +146,7 @@ namespace POE_CurrencyInfomation.Data
         public bool FindText(string[] txts)
         {
             bool b = false;
-            if (txts.Length == 0) b = true;
+            if (string.IsNullOrWhiteSpace(string.Concat(txts))) b = true;
             else
             {
                 string strLang = SingleTone<MainData>.Instance.GetName(currencyTypeName, findType);

@@ -44,7 +44,7 @@ namespace POE_CurrencyInfomation.Data
             {
                 return b;
             }
-            if (txts.Length == 0)
+            if (string.IsNullOrWhiteSpace(string.Concat(txts)))
             {
                 b = true;
             }

@@ -12,5 +12,6 @@ namespace Android.Widget
         }
 
         internal Drawable mDrawable;
+        internal object mRequest;
     }
 }

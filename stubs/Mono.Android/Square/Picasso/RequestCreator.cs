@@ -17,15 +17,25 @@ namespace Square.Picasso
             mPath = path;
         }
 
-        // 실패하면 뷰는 그대로 둡니다.
+        // 뷰에는 마지막 요청의 이미지만 들어갑니다. 경로가 null 이면 이미지를 지우고, 실패하면 뷰는 그대로 둡니다.
         public void Into(ImageView target)
         {
+            target.mRequest = this;
+            if (mPath == null)
+            {
+                target.mDrawable = null;
+                return;
+            }
             Task.Run(async () =>
             {
                 try
                 {
                     byte[] bytes = await sClient.GetByteArrayAsync(mPath);
-                    UiQueue.Run(() => target.mDrawable = new Drawable { mSource = mPath, mSize = bytes.Length });
+                    UiQueue.Run(() =>
+                    {
+                        if (target.mRequest == this)
+                            target.mDrawable = new Drawable { mSource = mPath, mSize = bytes.Length };
+                    });
                 }
                 catch (HttpRequestException)
                 {
