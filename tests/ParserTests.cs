@@ -49,6 +49,7 @@ namespace POE_CurrencyInfomation.Tests
             Assert.Equal(new[] { "", "", "" }, new[] { found.value1, found.value2, found.value3 });
             Assert.Equal(2, parser.FindItem("scarab,gilded,").Count);
             Assert.Equal(3, parser.FindItem(" , ").Count);
+            Assert.Equal(2, parser.FindItem("scarab, gilded").Count);
             Assert.Empty(parser.FindItem("gilded,rusted"));
         }
 
@@ -125,7 +126,7 @@ namespace POE_CurrencyInfomation.Tests
             Assert.Equal(new[] { "Divine Orb", "Exalted Orb", "Sacrifice at Dusk", "Orb of Alchemy" }, fragment.FindItem("").Select(x => x.currencyTypeName));
             Assert.Equal(new[] { "Divine Orb", "Exalted Orb" }, currency.FindItem("ORB,d").Select(x => x.currencyTypeName));
             Assert.Equal(new[] { "Divine Orb", "Exalted Orb" }, fragment.FindItem("ORB,d").Select(x => x.currencyTypeName));
-            Assert.Equal((4, 4), (currency.FindItem(" , ").Count, fragment.FindItem(" , ").Count));
+            Assert.Equal((4, 4, 1, 1), (currency.FindItem(" , ").Count, fragment.FindItem(" , ").Count, currency.FindItem("orb, divine").Count, fragment.FindItem("orb, divine").Count));
 
             CurrencyTradeInfo exalted = currency.TradeInfo["Exalted Orb"];
             Assert.Equal((0.0067, 150.0, "1501", true), (exalted.pay.value, exalted.receive.value, exalted.chaosEquivalent, exalted.receive.includes_secondary));

@@ -153,7 +153,7 @@ namespace POE_CurrencyInfomation.Data
                 foreach (string s in txts)
                 {
                     if (string.IsNullOrWhiteSpace(s)) continue;
-                    if (strLang.ToLower().IndexOf(s.ToLower()) >= 0) b = true;
+                    if (strLang.ToLower().IndexOf(s.Trim().ToLower()) >= 0) b = true;
                     else
                     {
                         b = false;

@@ -55,7 +55,7 @@ namespace POE_CurrencyInfomation.Data
                 {
                     if (!string.IsNullOrWhiteSpace(v))
                     {
-                        if (cmpstr.ToLower().IndexOf(v.ToLower()) >= 0)
+                        if (cmpstr.ToLower().IndexOf(v.Trim().ToLower()) >= 0)
                         {
                             b = true;
                         }
